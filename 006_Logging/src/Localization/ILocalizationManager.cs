@@ -1,0 +1,9 @@
+namespace Telralix.Phone.Infrastructure.Localization
+{
+    using System.Globalization;
+
+    public interface ILocalizationManager
+    {
+        void ResetCulture(CultureInfo cultureInfo);
+    }
+}

@@ -1,0 +1,7 @@
+namespace Telralix.Phone.Infrastructure.Logging
+{
+    public interface ILoggerHost
+    {
+        ILogger Logger { get; set; }
+    }
+}

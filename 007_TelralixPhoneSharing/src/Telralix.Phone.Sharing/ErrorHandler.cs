@@ -1,0 +1,4 @@
+namespace Telralix.Phone.Sharing
+{
+    public delegate void ErrorHandler(object sender, ErrorEventArgs e);
+}

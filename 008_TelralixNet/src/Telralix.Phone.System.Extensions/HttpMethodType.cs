@@ -1,0 +1,12 @@
+namespace System.Net
+{
+    public enum HttpMethodType
+    {
+        Get,
+        Head,
+        Options,
+        Put,
+        Post,
+        Delete
+    }
+}
