@@ -1,4 +1,5 @@
 using System.Net.NetworkInformation;
+using System.Net;
 
 namespace Microsoft.Phone.Net
 {

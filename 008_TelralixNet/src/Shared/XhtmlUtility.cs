@@ -7,9 +7,9 @@ namespace System.Net
     {
         private static readonly KeyValuePair<char, string>[] SpecialReservedSymbolsReplacementMap =
         {
-            new KeyValuePair<char, string>('&', "&amp;"),
             new KeyValuePair<char, string>('<', "&lt;"),
-            new KeyValuePair<char, string>('>', "&gt;")
+            new KeyValuePair<char, string>('>', "&gt;"),
+            new KeyValuePair<char, string>('&', "&amp;")
         };
 
         private static readonly KeyValuePair<char, string>[] ReservedSymbolsReplacementMap =

@@ -1,0 +1,113 @@
+using System;
+using System.Caching;
+using System.Globalization;
+using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
+using System.Windows.Data;
+using Microsoft.Phone.Net;
+
+namespace Example
+{
+    /// <summary>
+    /// The libraries' example: for each part, the app's part in a few lines (and the phone's, through the
+    /// stand-in in stubs/), printing what the library computed.
+    /// </summary>
+    public static class Program
+    {
+        public static void Main()
+        {
+            MicrosoftPhoneNet();
+            TelralixNet();
+        }
+
+        private static void MicrosoftPhoneNet()
+        {
+            Console.WriteLine("== 005 Microsoft.Phone.Net");
+            INetworkManager manager = new NetworkManager();
+            Console.WriteLine("NetworkManager.IsNetworkConnected: " + manager.IsNetworkConnected);
+            Console.WriteLine("NetworkManager.ValidateNetworkState(): " + Validate(manager.ValidateNetworkState));
+        }
+
+        private static void TelralixNet()
+        {
+            Console.WriteLine("== 008 Telralix.Net");
+            Console.WriteLine("XhtmlUtility.Decode: " + XhtmlUtility.Decode("&Omega; &euro; &eacute; &lt;b&gt;") + " | with special characters: " + XhtmlUtility.Decode("&Omega; &euro; &eacute; &lt;b&gt;", true));
+
+            IValueConverter converter = new BooleanToOpacityConverter();
+            Console.WriteLine("BooleanToOpacityConverter: true -> {0}, false -> {1}, 1 -> {2}, 0 -> {3}",
+                              converter.Convert(true, typeof(double), null, CultureInfo.CurrentCulture),
+                              converter.Convert(false, typeof(double), null, CultureInfo.CurrentCulture),
+                              converter.ConvertBack(1, typeof(bool), null, CultureInfo.CurrentCulture),
+                              converter.ConvertBack(0, typeof(bool), null, CultureInfo.CurrentCulture));
+
+            ICache<string, string> cache = new InMemoryCache<string, string>();
+            cache.TryPut("city", "Madrid");
+            cache.TryPut("city", "Lisbon");
+            cache.TryPut("country", "Portugal");
+            string city;
+            cache.TryGet("city", out city);
+            Console.WriteLine("InMemoryCache: city = {0}, contains country: {1}, all: {2}", city, cache.Contains("country"),
+                              string.Join(", ", cache.GetAll().Select(p => p.Key + "=" + p.Value)));
+            cache.Clear();
+            Console.WriteLine("InMemoryCache after Clear: {0} items", cache.GetAll().Count());
+
+            var german = new CultureInfo("de-DE");
+            Console.WriteLine("DataFormattingExtensions (de-DE): {0} | {1} | {2} | {3} | {4} | {5} | {6} | {7}",
+                              new DateTime(2011, 6, 30, 18, 45, 0).ToCultureAwareGeneralDateTime(german),
+                              0.256.ToCultureAwareIntegerPercentage(german), 0.256.ToCultureAwarePercentage(german),
+                              1234567L.ToCultureAwareIntegerString(german), 1234.567.ToCultureAwareRealString(german),
+                              1234.567.ToCultureAwareSignedRealString(german), (-42L).ToCultureAwareSignedIntegerString(german),
+                              0.256.ToCultureAwareSignedSimplePercentageString(german));
+
+            var square = new AsyncOperation<int, int>(x => x * x);
+            Console.WriteLine("AsyncOperation: 12 * 12 = " + square.End(square.Begin(12, null, null)));
+
+            using (var server = new LocalHttpServer())
+            {
+                Console.WriteLine("HTTP server on " + server.BaseUri);
+                Console.WriteLine("DoGetRequest + DoRequest: " + Wait<string>(done => new Uri(server.BaseUri, "plain").DoGetRequest("request",
+                    (request, webRequest) => webRequest.DoRequest(bytes => done.SetResult(Encoding.UTF8.GetString(bytes)), done.SetException),
+                    (request, ex) => done.SetException(ex))));
+                Console.WriteLine("DoGetRequest + DoRequest, chunked: " + Wait<string>(done => new Uri(server.BaseUri, "chunked").DoGetRequest("request",
+                    (request, webRequest) => webRequest.DoRequest(bytes => done.SetResult(Encoding.UTF8.GetString(bytes)), done.SetException),
+                    (request, ex) => done.SetException(ex))));
+                Console.WriteLine("DoPostRequest + WriteParameters: " + Wait<string>(done => new Uri(server.BaseUri, "form").DoPostRequest("request",
+                    (stream, request) => stream.WriteParameters(() => "user=ana&photo=42"),
+                    (request, webRequest) => webRequest.DoRequest(bytes => done.SetResult(Encoding.UTF8.GetString(bytes)), done.SetException),
+                    (request, ex) => done.SetException(ex))) + " (server received: " + server.LastPostedBody + ")");
+                Console.WriteLine("ProcessWebRequestResponse: " + Wait<string>(done => new Uri(server.BaseUri, "profile").DoGetRequest("request",
+                    (request, webRequest) => webRequest.BeginGetResponse(asyncResult => webRequest.EndGetResponse(asyncResult).ProcessWebRequestResponse<string, string>(request,
+                        (r, text) => done.SetResult("success with " + text.ToUpperInvariant()),
+                        (r, text, ex) => done.SetResult("failure: " + ex.Message),
+                        response => Encoding.UTF8.GetString(response.Read())), null),
+                    (request, ex) => done.SetException(ex))));
+            }
+
+            INetworkStateManager networkState = new NetworkStateManager();
+            Console.WriteLine("NetworkStateManager.IsNetworkConnected: " + networkState.IsNetworkConnected);
+            Console.WriteLine("NetworkStateManager.ValidateNetworkState(): " + Validate(networkState.ValidateNetworkState));
+        }
+
+        private static string Validate(Action<bool> validateNetworkState)
+        {
+            try
+            {
+                validateNetworkState(true);
+                return "valid";
+            }
+            catch (NetworkNotAvailableException ex)
+            {
+                return ex.GetType().Name;
+            }
+        }
+
+        private static T Wait<T>(Action<TaskCompletionSource<T>> start)
+        {
+            var done = new TaskCompletionSource<T>();
+            start(done);
+            return done.Task.Result;
+        }
+    }
+}

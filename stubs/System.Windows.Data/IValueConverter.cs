@@ -1,0 +1,12 @@
+// Stand-in for Silverlight's System.Windows.Data.IValueConverter (the phone platform): the converter contract of data binding.
+using System.Globalization;
+
+namespace System.Windows.Data
+{
+    public interface IValueConverter
+    {
+        object Convert(object value, Type targetType, object parameter, CultureInfo culture);
+
+        object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture);
+    }
+}
