@@ -1,12 +1,20 @@
 using System;
 using System.Caching;
+using System.Collections.Generic;
+using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Reactive.Concurrency;
+using System.Reactive.Subjects;
 using System.Text;
+using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Data;
 using Microsoft.Phone.Net;
+using Microsoft.Phone.Reactive;
+using Telralix.Phone.Infrastructure.Logging;
+using Telralix.Phone.Sharing.Twitpic;
 
 namespace Example
 {
@@ -18,8 +26,40 @@ namespace Example
     {
         public static void Main()
         {
+            ReactiveTasks();
             MicrosoftPhoneNet();
+            Logging();
+            Twitpic();
             TelralixNet();
+        }
+
+        private static void ReactiveTasks()
+        {
+            Console.WriteLine("== 001 Microsoft.Phone.Reactive");
+            var ticks = new List<string>();
+            var thirdTick = new ManualResetEventSlim();
+            using (new RepeatableTask(TimeSpan.FromMilliseconds(50), Scheduler.Default,
+                                      tick => { lock (ticks) ticks.Add("#" + tick.Value); if (tick.Value == 2) thirdTick.Set(); },
+                                      ex => Console.WriteLine("error: " + ex.Message)))
+            {
+                thirdTick.Wait();
+            }
+            Thread.Sleep(150);
+            lock (ticks) Console.WriteLine("RepeatableTask every 50 ms, disposed after the third tick: " + string.Join(" ", ticks));
+
+            var provider = new Subject<string>();
+            var completed = new ManualResetEventSlim();
+            var observer = new Observer<string>(value => Console.WriteLine("Observer<T> operation got: " + value),
+                                                ex => Console.WriteLine("Observer<T> error: " + ex.Message),
+                                                () => { Console.WriteLine("Observer<T> completed"); completed.Set(); });
+            observer.Subscribe(provider);
+            SpinWait.SpinUntil(() => provider.HasObservers);
+            provider.OnNext("photo uploaded");
+            completed.Wait();
+            SpinWait.SpinUntil(() => !provider.HasObservers, 1000);
+            Console.WriteLine("Observer<T> still subscribed: " + provider.HasObservers);
+            new Observer<int>(value => { throw new InvalidOperationException("operation failed on " + value); },
+                              ex => Console.WriteLine("Observer<T> error: " + ex.Message)).OnNext(3);
         }
 
         private static void MicrosoftPhoneNet()
@@ -28,6 +68,33 @@ namespace Example
             INetworkManager manager = new NetworkManager();
             Console.WriteLine("NetworkManager.IsNetworkConnected: " + manager.IsNetworkConnected);
             Console.WriteLine("NetworkManager.ValidateNetworkState(): " + Validate(manager.ValidateNetworkState));
+        }
+
+        private static void Logging()
+        {
+            Console.WriteLine("== 006 Telralix.Phone.Infrastructure.Logging (debug output shown on the console)");
+            var console = new TextWriterTraceListener(Console.Out);
+            Trace.Listeners.Add(console);
+            ILoggerFactory factory = new DefaultLoggerFactory();
+            factory.Get("Uploader").Write(Level.Info, "Uploaded {0} photos in {1} s", 3, 1.5);
+            factory.Get(typeof(Program)).Write(Level.Error, "Upload failed", new TimeoutException("no answer"));
+            factory.Get("Uploader").Write(Level.Warn, "{1}", "a format that does not fit its arguments");
+            Trace.Listeners.Remove(console);
+        }
+
+        private static void Twitpic()
+        {
+            Console.WriteLine("== 007 Telralix.Phone.Sharing");
+            var uploaded = new TwitpicResponse(1234, "a1b2c3", "http://twitpic.com/a1b2c3");
+            Console.WriteLine("TwitpicResponse success: {0}, user {1}, media {2}, mini {3}, thumb {4}",
+                              uploaded.IsSuccess, uploaded.UserId, uploaded.MediaUrl, uploaded.MiniImage, uploaded.ThumbImage);
+            foreach (var code in new[] { 1001, 1002, 1003, 1004 })
+            {
+                var failed = new TwitpicResponse(code, "error " + code);
+                Console.WriteLine("TwitpicResponse error {0}: {1}, {2}", code, failed.ErrorCode, failed.ErrorMessage);
+            }
+            var unexpected = new TwitpicResponse("connection reset");
+            Console.WriteLine("TwitpicResponse unexpected: {0}, {1}", unexpected.ErrorCode, unexpected.ErrorMessage);
         }
 
         private static void TelralixNet()

@@ -1,0 +1,12 @@
+namespace Telralix.Phone.Sharing.Twitpic
+{
+    public enum TwitpicResponseErrorType
+    {
+        None,
+        InvalidTwitterUserNameOrPassword,
+        ImageNotFound,
+        InvalidImageType,
+        ImageTooLarge,
+        Unexpected
+    }
+}
