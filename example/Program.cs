@@ -10,10 +10,13 @@ using System.Reactive.Subjects;
 using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Controls;
 using System.Windows.Data;
+using System.Windows.Input;
 using Microsoft.Phone.Net;
 using Microsoft.Phone.Reactive;
 using Telralix.Phone.Infrastructure.Logging;
+using Telralix.Phone.Interactivity;
 using Telralix.Phone.Sharing.Twitpic;
 
 namespace Example
@@ -27,6 +30,7 @@ namespace Example
         public static void Main()
         {
             ReactiveTasks();
+            Interactivity();
             MicrosoftPhoneNet();
             Logging();
             Twitpic();
@@ -60,6 +64,51 @@ namespace Example
             Console.WriteLine("Observer<T> still subscribed: " + provider.HasObservers);
             new Observer<int>(value => { throw new InvalidOperationException("operation failed on " + value); },
                               ex => Console.WriteLine("Observer<T> error: " + ex.Message)).OnNext(3);
+        }
+
+        /// <summary>
+        /// What the sign-in page of the example binds its TextBox and PasswordBox to.
+        /// </summary>
+        public class Account
+        {
+            public string Name { get; set; }
+
+            public string Password { get; set; }
+        }
+
+        private static void Interactivity()
+        {
+            Console.WriteLine("== 002 Telralix.Phone.Interactivity");
+            var account = new Account();
+            var name = new TextBox();
+            var password = new PasswordBox();
+            name.SetBinding(TextBox.TextProperty, new Binding("Name") { Source = account });
+            password.SetBinding(PasswordBox.PasswordProperty, new Binding("Password") { Source = account });
+
+            var nameTrigger = new TextBoxEnterKeyDownUpdateSourceTrigger();
+            nameTrigger.Actions.Add(new ControlSetFocusAction());
+            nameTrigger.Attach(name);
+            name.Text = "ana";
+            Console.WriteLine("TextBox typed 'ana', source Name before Enter: '{0}'", account.Name);
+            name.PressKey(Key.Enter);
+            Console.WriteLine("after Enter: '{0}', focused: {1}", account.Name, FocusManager.GetFocusedElement() == name ? "the TextBox" : "something else");
+
+            new PasswordBoxEnterKeyDownUpdateSourceTrigger().Attach(password);
+            password.Password = "s3cret";
+            password.PressKey(Key.Enter);
+            Console.WriteLine("PasswordBox typed 's3cret', source Password after Enter: '{0}'", account.Password);
+
+            new TextBoxUpdateBindingBehavior().Attach(name);
+            new PasswordBoxUpdateBindingBehavior().Attach(password);
+            name.Text = "ana.lima";
+            password.Password = "n3w";
+            Console.WriteLine("with the update-binding behaviors, each change reaches the source: Name '{0}', Password '{1}'", account.Name, account.Password);
+
+            var notes = new TextBox();
+            var viewer = new ScrollViewer { Content = new ContentControl { Content = notes } };
+            new AutoScrollTextBoxBehavior().Attach(notes);
+            notes.Height = 480;
+            Console.WriteLine("AutoScrollTextBoxBehavior: the TextBox grew to 480, its ScrollViewer scrolled to " + viewer.VerticalOffset);
         }
 
         private static void MicrosoftPhoneNet()

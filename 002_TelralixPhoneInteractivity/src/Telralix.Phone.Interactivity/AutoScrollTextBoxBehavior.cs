@@ -11,6 +11,8 @@ namespace Telralix.Phone.Interactivity
 
 	public partial class AutoScrollTextBoxBehavior : AutoScrollTextBoxBehavior<TextBox>
 	{
+		private ScrollViewer _externalScrollViewer;
+
 		protected override void OnAttached()
 		{
 			base.OnAttached();
