@@ -1,6 +1,7 @@
 using System;
 using System.Caching;
 using System.Collections.Generic;
+using System.Device.Location;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
@@ -13,8 +14,11 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Media;
+using Microsoft.Phone.Controls.Maps;
 using Microsoft.Phone.Net;
 using Microsoft.Phone.Reactive;
+using Telralix.Phone.Controls.Maps;
 using Telralix.Phone.Infrastructure.Logging;
 using Telralix.Phone.Interactivity;
 using Telralix.Phone.Sharing.Twitpic;
@@ -31,6 +35,7 @@ namespace Example
         {
             ReactiveTasks();
             Interactivity();
+            Maps();
             MicrosoftPhoneNet();
             Logging();
             Twitpic();
@@ -109,6 +114,18 @@ namespace Example
             new AutoScrollTextBoxBehavior().Attach(notes);
             notes.Height = 480;
             Console.WriteLine("AutoScrollTextBoxBehavior: the TextBox grew to 480, its ScrollViewer scrolled to " + viewer.VerticalOffset);
+        }
+
+        private static void Maps()
+        {
+            Console.WriteLine("== 003 Telralix.Phone.Controls.Maps");
+            var pinnedMap = new PinnedMap { LocationToPin = new GeoCoordinate(38.7223, -9.1393), PinLabel = "Our office", ApplicationId = "my-bing-maps-key" };
+            pinnedMap.ApplyTemplate();
+            var map = (Map)VisualTreeHelper.GetChild(pinnedMap, 0);
+            var pushpin = (Pushpin)map.Children.Single();
+            Console.WriteLine("PinnedMap: {0} pin(s), '{1}' at {2}, {3}; map centred at {4}, {5}, zoom {6}, credentials '{7}'",
+                              map.Children.Count, pushpin.Content, pushpin.Location.Latitude, pushpin.Location.Longitude,
+                              map.Center.Latitude, map.Center.Longitude, map.ZoomLevel, map.CredentialsProvider.ApplicationId);
         }
 
         private static void MicrosoftPhoneNet()

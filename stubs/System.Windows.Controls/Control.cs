@@ -1,11 +1,42 @@
-// Stand-in for Silverlight's controls (the phone platform): Control with focus, ContentControl, TextBox,
-// PasswordBox and ScrollViewer. Values and events only, no rendering.
+// Stand-in for Silverlight's controls (the phone platform): Control with focus and its template,
+// ContentControl, TextBox, PasswordBox and ScrollViewer. Values and events only, no rendering.
+using System.Collections.Generic;
 using System.Windows.Input;
 
 namespace System.Windows.Controls
 {
     public class Control : FrameworkElement
     {
+        private Dictionary<string, DependencyObject> _templateChildren;
+
+        protected object DefaultStyleKey { get; set; }
+
+        internal DependencyObject TemplateRoot { get; private set; }
+
+        /// <summary>
+        /// Creates the template's elements, once: those of the ControlTemplate of the Style for DefaultStyleKey
+        /// in the Themes/generic.xaml of its assembly. Then calls OnApplyTemplate.
+        /// </summary>
+        public bool ApplyTemplate()
+        {
+            if (_templateChildren != null || DefaultStyleKey == null) return false;
+            DependencyObject root;
+            _templateChildren = GenericTheme.CreateTemplate((Type)DefaultStyleKey, out root);
+            TemplateRoot = root;
+            OnApplyTemplate();
+            return true;
+        }
+
+        public virtual void OnApplyTemplate()
+        {
+        }
+
+        protected DependencyObject GetTemplateChild(string childName)
+        {
+            DependencyObject child;
+            return _templateChildren != null && _templateChildren.TryGetValue(childName, out child) ? child : null;
+        }
+
         public bool Focus()
         {
             FocusManager.FocusedElement = this;

@@ -1,5 +1,6 @@
 // Stand-in for Silverlight's FrameworkElement and its event arguments (the phone platform): key presses,
-// size changes raised when Height changes, bindings and the parent in the visual tree. No layout, no rendering.
+// size changes raised when Height changes, bindings and the parent in the visual tree; TemplatePartAttribute.
+// No layout, no rendering.
 using System.Collections.Generic;
 using System.Windows.Data;
 using System.Windows.Input;
@@ -73,5 +74,13 @@ namespace System.Windows
         }
 
         public double Height { get; private set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class TemplatePartAttribute : Attribute
+    {
+        public string Name { get; set; }
+
+        public Type Type { get; set; }
     }
 }

@@ -60,6 +60,17 @@ namespace Telralix.Phone.Controls.Maps
             set { SetValue(PinLabelProperty, value); }
         }
         
+        public override void OnApplyTemplate()
+        {
+            base.OnApplyTemplate();
+            var map = GetTemplateChild("Map") as MapBase;
+            if (map != null)
+            {
+                map.CredentialsProvider = new ApplicationIdCredentialsProvider(ApplicationId);
+            }
+            SetMapView(map);
+        }
+
         private void SetMapView(MapBase map)
         {
             if (map == null || LocationToPin == null) return;
