@@ -12,10 +12,13 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Controls;
+using System.Windows.Navigation;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.Windows.Media;
+using Microsoft.Phone.Controls;
 using Microsoft.Phone.Controls.Maps;
+using Microsoft.Phone.Controls.Primitives;
 using Microsoft.Phone.Net;
 using Microsoft.Phone.Reactive;
 using Telralix.Phone.Controls.Maps;
@@ -36,6 +39,7 @@ namespace Example
             ReactiveTasks();
             Interactivity();
             Maps();
+            DatePickerPage();
             MicrosoftPhoneNet();
             Logging();
             Twitpic();
@@ -126,6 +130,67 @@ namespace Example
             Console.WriteLine("PinnedMap: {0} pin(s), '{1}' at {2}, {3}; map centred at {4}, {5}, zoom {6}, credentials '{7}'",
                               map.Children.Count, pushpin.Content, pushpin.Location.Latitude, pushpin.Location.Longitude,
                               map.Center.Latitude, map.Center.Longitude, map.ZoomLevel, map.CredentialsProvider.ApplicationId);
+        }
+
+        /// <summary>
+        /// The app's date picker page: the next week, offered by its data source.
+        /// </summary>
+        public class DeliveryDatePage : RangedBasedDatePickerPage
+        {
+            public DeliveryDatePage()
+                : base(new DateTime(2026, 12, 21), 7)
+            {
+                DataSource = new DeliveryDates(Dates.Select(d => d.DateTime).ToList());
+                DataSource.SelectionChanged += OnDataSourceSelectionChanged;
+            }
+
+            public DeliveryDates DataSource { get; private set; }
+        }
+
+        public class DeliveryDates : DataSource
+        {
+            private readonly List<DateTime> _dates;
+
+            public DeliveryDates(List<DateTime> dates)
+            {
+                _dates = dates;
+            }
+
+            protected override DateTime? GetRelativeTo(DateTime relativeDate, int delta)
+            {
+                var index = _dates.IndexOf(relativeDate) + delta;
+                return index >= 0 && index < _dates.Count ? _dates[index] : (DateTime?)null;
+            }
+        }
+
+        private static void DatePickerPage()
+        {
+            Console.WriteLine("== 004 Microsoft.Phone.Controls (date picker page)");
+            var navigation = new NavigationService();
+            navigation.Navigate(new PhoneApplicationPage());
+            var page = new DeliveryDatePage();
+            navigation.Navigate(page);
+            var first = new ExtendedDateTimeWrapper(new DateTime(2026, 12, 21));
+            var last = new ExtendedDateTimeWrapper(new DateTime(2026, 12, 27));
+            Console.WriteLine("DataSource: after {0:d} comes {1:d}, before it {2}; after {3:d}: {4}", first.DateTime,
+                              ((DateTimeWrapper)page.DataSource.GetNext(first)).DateTime, page.DataSource.GetPrevious(first) ?? "nothing",
+                              last.DateTime, page.DataSource.GetNext(last) ?? "nothing");
+            var chosen = (ExtendedDateTimeWrapper)page.DataSource.GetNext(page.DataSource.GetNext(first));
+            page.DataSource.SelectedItem = chosen;
+            Console.WriteLine("chose {0}: Value = {1:d}, now showing {2}", chosen.LongDate, page.Value, navigation.CurrentSource);
+
+            page = new DeliveryDatePage { Value = new DateTime(2026, 12, 24) };
+            navigation.Navigate(page);
+            navigation.PressBackKey();
+            Console.WriteLine("back key: Value = {0:d} (as the caller set it), now showing {1}", page.Value, navigation.CurrentSource);
+
+            page = new DeliveryDatePage { Value = new DateTime(2026, 12, 26) };
+            navigation.Navigate(page);
+            navigation.LeaveApp();
+            Console.WriteLine("left the app: State[DeliveryDatePage_State_Value] = {0:d}", page.State["DeliveryDatePage_State_Value"]);
+            page.Value = null;
+            navigation.ReturnToApp();
+            Console.WriteLine("came back: Value restored = {0:d}, now showing {1}", page.Value, navigation.CurrentSource);
         }
 
         private static void MicrosoftPhoneNet()
