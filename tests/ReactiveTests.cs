@@ -24,6 +24,7 @@ namespace Tests
                 Assert.True(ticked.Wait(5000));
             }
             task.Dispose();
+            Thread.Sleep(40);
             int countAtDispose;
             lock (counts) countAtDispose = counts.Count;
 
