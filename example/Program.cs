@@ -51,8 +51,9 @@ namespace Example
             Console.WriteLine("== 001 Microsoft.Phone.Reactive");
             var ticks = new List<string>();
             var thirdTick = new ManualResetEventSlim();
-            using (new RepeatableTask(TimeSpan.FromMilliseconds(50), Scheduler.Default,
-                                      tick => { lock (ticks) ticks.Add("#" + tick.Value); if (tick.Value == 2) thirdTick.Set(); },
+            var scheduler = new EventLoopScheduler(start => new Thread(start) { Name = "task thread", IsBackground = true });
+            using (new RepeatableTask(TimeSpan.FromMilliseconds(50), scheduler,
+                                      tick => { lock (ticks) ticks.Add("#" + tick.Value + " (" + Thread.CurrentThread.Name + ")"); if (tick.Value == 2) thirdTick.Set(); },
                                       ex => Console.WriteLine("error: " + ex.Message)))
             {
                 thirdTick.Wait();
@@ -62,12 +63,14 @@ namespace Example
 
             var provider = new Subject<string>();
             var completed = new ManualResetEventSlim();
-            var observer = new Observer<string>(value => Console.WriteLine("Observer<T> operation got: " + value),
+            var observer = new Observer<string>(value => Console.WriteLine("Observer<T> operation got on the {0}: {1}", Thread.CurrentThread.Name, value),
                                                 ex => Console.WriteLine("Observer<T> error: " + ex.Message),
                                                 () => { Console.WriteLine("Observer<T> completed"); completed.Set(); });
             observer.Subscribe(provider);
             SpinWait.SpinUntil(() => provider.HasObservers);
             provider.OnNext("photo uploaded");
+            provider.OnNext("second photo uploaded");
+            provider.OnCompleted();
             completed.Wait();
             SpinWait.SpinUntil(() => !provider.HasObservers, 1000);
             Console.WriteLine("Observer<T> still subscribed: " + provider.HasObservers);

@@ -34,6 +34,15 @@ namespace Tests
                 Assert.Equal(countAtDispose, counts.Count);
                 Assert.Equal(new long[] { 0, 1, 2 }, counts.GetRange(0, 3));
             }
+
+            var scheduler = new HistoricalScheduler();
+            var ticks = new List<long>();
+            using (new RepeatableTask(TimeSpan.FromSeconds(1), scheduler, tick => ticks.Add(tick.Value), ex => { }))
+            {
+                scheduler.AdvanceBy(TimeSpan.FromSeconds(3));
+            }
+            scheduler.AdvanceBy(TimeSpan.FromSeconds(3));
+            Assert.Equal(new long[] { 0, 1, 2 }, ticks);
         }
 
         [Fact]
@@ -49,19 +58,21 @@ namespace Tests
         }
 
         [Fact]
-        public void ObserverRunsTheOperationThenCompletesAndUnsubscribes()
+        public void ObserverRunsTheOperationOnTheUIThreadThenCompletesAndUnsubscribes()
         {
             var provider = new Subject<int>();
             var events = new List<string>();
             var completed = new ManualResetEventSlim();
-            var observer = new Observer<int>(value => events.Add("value " + value), ex => events.Add("error"), () => { events.Add("completed"); completed.Set(); });
+            var observer = new Observer<int>(value => events.Add("value " + value + " on " + Thread.CurrentThread.Name), ex => events.Add("error"), () => { events.Add("completed"); completed.Set(); });
 
             observer.Subscribe(provider);
             Assert.True(SpinWait.SpinUntil(() => provider.HasObservers, 5000));
             provider.OnNext(7);
+            provider.OnNext(8);
+            provider.OnCompleted();
 
             Assert.True(completed.Wait(5000));
-            Assert.Equal(new[] { "value 7", "completed" }, events);
+            Assert.Equal(new[] { "value 7 on UI thread", "value 8 on UI thread", "completed" }, events);
             Assert.True(SpinWait.SpinUntil(() => !provider.HasObservers, 5000));
         }
 
@@ -78,6 +89,7 @@ namespace Tests
             Assert.True(SpinWait.SpinUntil(() => provider.HasObservers, 5000));
             provider.OnError(new TimeoutException("provider"));
 
+            Assert.True(SpinWait.SpinUntil(() => errors.Count == 2, 5000));
             Assert.Equal(new[] { "operation", "provider" }, errors);
             new Observer<int>(value => errors.Add("value")).Subscribe(null);
             Assert.Equal(2, errors.Count);

@@ -1,4 +1,4 @@
-// Stand-in for Rx's Windows Phone dispatcher support (SubscribeOnDispatcher): the phone's UI thread is
+// Stand-in for Rx's Windows Phone dispatcher support (ObserveOnDispatcher): the phone's UI thread is
 // played by one thread of its own.
 using System.Reactive.Concurrency;
 using System.Threading;
@@ -11,11 +11,11 @@ namespace System.Reactive.Linq
             new EventLoopScheduler(start => new Thread(start) { Name = "UI thread", IsBackground = true });
 
         /// <summary>
-        /// Subscribes to the source on the UI thread.
+        /// Delivers the source's notifications on the UI thread.
         /// </summary>
-        public static IObservable<TSource> SubscribeOnDispatcher<TSource>(this IObservable<TSource> source)
+        public static IObservable<TSource> ObserveOnDispatcher<TSource>(this IObservable<TSource> source)
         {
-            return source.SubscribeOn(Dispatcher);
+            return source.ObserveOn(Dispatcher);
         }
     }
 }

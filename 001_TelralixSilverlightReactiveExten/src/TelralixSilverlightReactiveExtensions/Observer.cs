@@ -34,7 +34,7 @@ namespace Microsoft.Phone.Reactive
         {
             if (provider != null)
             {
-                _unsubscriber = provider.SubscribeOnDispatcher().Subscribe(this);
+                _unsubscriber = provider.ObserveOnDispatcher().Subscribe(this);
             }
         }
 
@@ -88,10 +88,6 @@ namespace Microsoft.Phone.Reactive
             catch (Exception ex)
             {
                 OnError(ex);
-            }
-            finally
-            {
-                OnCompleted();
             }
         }
     }

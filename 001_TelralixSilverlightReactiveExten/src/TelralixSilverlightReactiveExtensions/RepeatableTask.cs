@@ -44,7 +44,7 @@ namespace Microsoft.Phone.Reactive
                 throw new ArgumentNullException("onError");
             }
 
-            var repeatObservable = Observable.Interval(period)
+            var repeatObservable = Observable.Interval(period, Scheduler)
                                                                .Timestamp()
                                                                .SubscribeOn(Scheduler);
 
