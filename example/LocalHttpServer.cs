@@ -46,20 +46,21 @@ namespace Example
                 }
 
                 var path = context.Request.Url.AbsolutePath;
-                string body;
+                byte[] bytes;
                 if (context.Request.HttpMethod == "POST")
                 {
-                    using (var reader = new StreamReader(context.Request.InputStream))
+                    using (var memory = new MemoryStream())
                     {
-                        body = LastPostedBody = reader.ReadToEnd();
+                        context.Request.InputStream.CopyTo(memory);
+                        bytes = memory.ToArray();
+                        LastPostedBody = Encoding.UTF8.GetString(bytes);
                     }
                 }
                 else
                 {
-                    body = "Hello from " + path;
+                    bytes = Encoding.UTF8.GetBytes("Hello from " + path);
                 }
 
-                var bytes = Encoding.UTF8.GetBytes(body);
                 context.Response.SendChunked = path == "/chunked";
                 if (!context.Response.SendChunked)
                 {

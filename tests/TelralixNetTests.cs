@@ -56,6 +56,22 @@ namespace Tests
             Assert.Equal("c", cache.GetAll().Single().Key);
             cache.Clear();
             Assert.Empty(cache.GetAll());
+
+            var failures = 0;
+            var writer = new Thread(() =>
+            {
+                for (var i = 0; i < 200000; i++)
+                {
+                    if (!cache.TryPut(i.ToString(), i)) Interlocked.Increment(ref failures);
+                }
+            });
+            writer.Start();
+            while (writer.IsAlive)
+            {
+                cache.Clear();
+                Assert.All(cache.GetAll(), p => Assert.True(cache.Contains(p.Key)));
+            }
+            Assert.Equal(0, failures);
         }
 
         [Fact]
@@ -135,6 +151,20 @@ namespace Tests
                                   (request, webRequest) => failed.SetResult("processed"),
                                   (request, ex) => failed.SetResult(request + ": " + ex.Message));
                 Assert.Equal("request: cannot write", Wait(failed));
+
+                var notProcessed = new TaskCompletionSource<string>();
+                uri.DoPostRequest("request", (stream, request) => stream.WriteParameters(() => "name=Ana"),
+                                  (request, webRequest) => { throw new WebException("cannot process"); },
+                                  (request, ex) => notProcessed.SetResult(request + ": " + ex.Message));
+                Assert.Equal("request: cannot process", Wait(notProcessed));
+
+                var binary = new byte[] { 0xE9, 0x00, 0xFF, 0x80 };
+                var chunked = new TaskCompletionSource<byte[]>();
+                new Uri(server.BaseUri, "chunked").DoPostRequest("request", (stream, request) => stream.Write(binary, 0, binary.Length),
+                                                                 (request, webRequest) => webRequest.DoRequest(chunked.SetResult, chunked.SetException),
+                                                                 (request, ex) => chunked.SetException(ex));
+                Assert.True(chunked.Task.Wait(10000));
+                Assert.Equal(binary, chunked.Task.Result);
             }
         }
 

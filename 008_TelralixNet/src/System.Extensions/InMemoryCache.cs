@@ -13,7 +13,10 @@ namespace System.Caching
 
         public IEnumerable<KeyValuePair<TKey, TValue>> GetAll()
         {
-            return new List<KeyValuePair<TKey, TValue>>(_cache);
+            lock (_sync)
+            {
+                return new List<KeyValuePair<TKey, TValue>>(_cache);
+            }
         }
 
         public void Initialize(IEnumerable<KeyValuePair<TKey, TValue>> items)
@@ -30,12 +33,18 @@ namespace System.Caching
 
         public bool Contains(TKey key)
         {
-            return _cache.ContainsKey(key);
+            lock (_sync)
+            {
+                return _cache.ContainsKey(key);
+            }
         }
 
         public bool TryGet(TKey key, out TValue value)
         {
-            return _cache.TryGetValue(key, out value);
+            lock (_sync)
+            {
+                return _cache.TryGetValue(key, out value);
+            }
         }
 
         public bool TryPut(TKey key, TValue value)
@@ -61,7 +70,10 @@ namespace System.Caching
 
         public void Clear()
         {
-            _cache.Clear();
+            lock (_sync)
+            {
+                _cache.Clear();
+            }
         }
 
         #endregion ICache<TKey,TValue> Members

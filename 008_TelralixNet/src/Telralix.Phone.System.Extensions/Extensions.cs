@@ -68,23 +68,33 @@ namespace System.Net
 
                 wrequest.BeginGetRequestStream(asyncResult =>
                                                {
-                                                   var writtenSuccesfully = true;
-
-                                                   using (var stream = wrequest.EndGetRequestStream(asyncResult))
+                                                   try
                                                    {
-                                                       Extensions.WritePostRequestParametersSafe(writeParametersAction, stream, request,
-                                                                  delegate(TRequest args, Exception ex)
-                                                                      {
-                                                                          writtenSuccesfully = false;
-                                                                          failureAction(args, ex);
-                                                                      });
+                                                       var writtenSuccesfully = true;
+
+                                                       using (var stream = wrequest.EndGetRequestStream(asyncResult))
+                                                       {
+                                                           Extensions.WritePostRequestParametersSafe(writeParametersAction, stream, request,
+                                                                      delegate(TRequest args, Exception ex)
+                                                                          {
+                                                                              writtenSuccesfully = false;
+                                                                              failureAction(args, ex);
+                                                                          });
+                                                       }
+
+                                                       // If no exception was generated and it's writen succesfully
+                                                       if (writtenSuccesfully)
+                                                       {
+                                                           processWebRequestAction(request,
+                                                                                   wrequest);
+                                                       }
                                                    }
-
-                                                   // If no exception was generated and it's writen succesfully
-                                                   if (writtenSuccesfully)
+                                                   catch (Exception ex)
                                                    {
-                                                       processWebRequestAction(request,
-                                                                               wrequest);
+                                                       if (failureAction != null)
+                                                       {
+                                                           failureAction(request, ex);
+                                                       }
                                                    }
                                                }, null);
             }
@@ -236,14 +246,11 @@ namespace System.Net
             var actualEncoding = encoding ?? Encoding.UTF8;
             byte[] result;
 
-            using (var reader = new StreamReader(response.GetResponseStream(), actualEncoding))
+            using (var stream = response.GetResponseStream())
+            using (var memory = new MemoryStream())
             {
-                var sb = new StringBuilder();
-                while (!reader.EndOfStream)
-                {
-                    sb.Append((char)reader.Read());
-                }
-                result = actualEncoding.GetBytes(sb.ToString());
+                stream.CopyTo(memory);
+                result = memory.ToArray();
             }
 
             return result;
