@@ -7,9 +7,7 @@ namespace Telralix.Phone.Infrastructure
     {
         public static string GetMemberName<T>(this Expression<Func<T>> expression)
         {
-            var le = (LambdaExpression)expression;
-
-            var me = ((le.Body is UnaryExpression) ? ((UnaryExpression)le.Body).Operand : le.Body) as MemberExpression;
+            var me = ((expression.Body is UnaryExpression) ? ((UnaryExpression)expression.Body).Operand : expression.Body) as MemberExpression;
 
             return me.Member.Name;
         }

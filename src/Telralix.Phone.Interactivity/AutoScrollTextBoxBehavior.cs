@@ -33,8 +33,7 @@ namespace Telralix.Phone.Interactivity
 			}
 			if (_externalScrollViewer != null)
 			{
-				var size = e.NewSize;
-				if (size.Height > _externalScrollViewer.VerticalOffset)
+				if (e.NewSize.Height > _externalScrollViewer.VerticalOffset)
 				{
 					_externalScrollViewer.ScrollToVerticalOffset(e.NewSize.Height);
 				}

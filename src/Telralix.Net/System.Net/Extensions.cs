@@ -221,7 +221,6 @@ namespace System.Net
 
         private static byte[] ReadResponse(this WebResponse response, Encoding encoding = null)
         {
-            var actualEncoding = encoding ?? Encoding.UTF8;
             var remaining = response.ContentLength >= 0 ? response.ContentLength : long.MaxValue;
 
             using (var stream = response.GetResponseStream())
@@ -243,17 +242,12 @@ namespace System.Net
 
         private static byte[] ReadChunkedResponse(this WebResponse response, Encoding encoding = null)
         {
-            var actualEncoding = encoding ?? Encoding.UTF8;
-            byte[] result;
-
             using (var stream = response.GetResponseStream())
             using (var memory = new MemoryStream())
             {
                 stream.CopyTo(memory);
-                result = memory.ToArray();
+                return memory.ToArray();
             }
-
-            return result;
         }
     }
 }

@@ -52,8 +52,7 @@ namespace System
         public TResult End(IAsyncResult asyncResult)
         {
             var result = (AsyncResult<TResult>)asyncResult;
-            var finalResult = result.Complete();
-            return finalResult;
+            return result.Complete();
         }
 
         #endregion IAsyncOperation<TArgs,TResult> Members
