@@ -9,16 +9,16 @@ namespace Telralix.Phone.Interactivity
 		protected override void OnAttached()
 		{
 			base.OnAttached();
-			AssociatedObject.PasswordChanged += OnTextChanged;
+			AssociatedObject.PasswordChanged += OnPasswordChanged;
 		}
 
 		protected override void OnDetaching()
 		{
 			base.OnDetaching();
-			AssociatedObject.PasswordChanged -= OnTextChanged;
+			AssociatedObject.PasswordChanged -= OnPasswordChanged;
 		}
 
-		private void OnTextChanged(object sender, RoutedEventArgs e)
+		private void OnPasswordChanged(object sender, RoutedEventArgs e)
 		{
 			if (AssociatedObject == null)
 				return;
