@@ -9,7 +9,7 @@ namespace System.Net
         /// Validates the current network state.
         /// </summary>
         /// <param name="raiseException"><c>true</c> value indicates for raising the exception in case of a failure; otherwise, <c>false</c> value.</param>
-        /// <exception cref="TelralixPhoneSystemException">The network unavailable</exception>
+        /// <exception cref="NetworkNotAvailableException">The network unavailable</exception>
         void ValidateNetworkState(Boolean raiseException = true);
 
         /// <summary>
