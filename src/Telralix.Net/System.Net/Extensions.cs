@@ -70,20 +70,20 @@ namespace System.Net
                                                {
                                                    try
                                                    {
-                                                       var writtenSuccesfully = true;
+                                                       var writtenSuccessfully = true;
 
                                                        using (var stream = wrequest.EndGetRequestStream(asyncResult))
                                                        {
                                                            Extensions.WritePostRequestParametersSafe(writeParametersAction, stream, request,
                                                                       delegate(TRequest args, Exception ex)
                                                                           {
-                                                                              writtenSuccesfully = false;
+                                                                              writtenSuccessfully = false;
                                                                               failureAction(args, ex);
                                                                           });
                                                        }
 
-                                                       // If no exception was generated and it's writen succesfully
-                                                       if (writtenSuccesfully)
+                                                       // If no exception was generated and it's written successfully
+                                                       if (writtenSuccessfully)
                                                        {
                                                            processWebRequestAction(request,
                                                                                    wrequest);
