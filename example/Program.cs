@@ -29,7 +29,7 @@ using Telralix.Phone.Sharing.Twitpic;
 namespace Example
 {
     /// <summary>
-    /// The libraries' example: for each part, the app's part in a few lines (and the phone's, through the
+    /// The libraries' example: for each library, the app's part in a few lines (and the phone's, through the
     /// stand-in in stubs/), printing what the library computed.
     /// </summary>
     public static class Program
@@ -48,7 +48,7 @@ namespace Example
 
         private static void ReactiveTasks()
         {
-            Console.WriteLine("== 001 Microsoft.Phone.Reactive");
+            Console.WriteLine("== Microsoft.Phone.Reactive");
             var ticks = new List<string>();
             var thirdTick = new ManualResetEventSlim();
             var scheduler = new EventLoopScheduler(start => new Thread(start) { Name = "task thread", IsBackground = true });
@@ -90,7 +90,7 @@ namespace Example
 
         private static void Interactivity()
         {
-            Console.WriteLine("== 002 Telralix.Phone.Interactivity");
+            Console.WriteLine("== Telralix.Phone.Interactivity");
             var account = new Account();
             var name = new TextBox();
             var password = new PasswordBox();
@@ -125,7 +125,7 @@ namespace Example
 
         private static void Maps()
         {
-            Console.WriteLine("== 003 Telralix.Phone.Controls.Maps");
+            Console.WriteLine("== Telralix.Phone.Controls.Maps");
             var pinnedMap = new PinnedMap { LocationToPin = new GeoCoordinate(38.7223, -9.1393), PinLabel = "Our office", ApplicationId = "my-bing-maps-key" };
             pinnedMap.ApplyTemplate();
             var map = (Map)VisualTreeHelper.GetChild(pinnedMap, 0);
@@ -168,7 +168,7 @@ namespace Example
 
         private static void DatePickerPage()
         {
-            Console.WriteLine("== 004 Microsoft.Phone.Controls (date picker page)");
+            Console.WriteLine("== Microsoft.Phone.Controls (date picker page)");
             var navigation = new NavigationService();
             navigation.Navigate(new PhoneApplicationPage());
             var page = new DeliveryDatePage();
@@ -198,7 +198,7 @@ namespace Example
 
         private static void MicrosoftPhoneNet()
         {
-            Console.WriteLine("== 005 Microsoft.Phone.Net");
+            Console.WriteLine("== Microsoft.Phone.Net");
             INetworkManager manager = new NetworkManager();
             Console.WriteLine("NetworkManager.IsNetworkConnected: " + manager.IsNetworkConnected);
             Console.WriteLine("NetworkManager.ValidateNetworkState(): " + Validate(manager.ValidateNetworkState));
@@ -206,7 +206,7 @@ namespace Example
 
         private static void Logging()
         {
-            Console.WriteLine("== 006 Telralix.Phone.Infrastructure.Logging (debug output shown on the console)");
+            Console.WriteLine("== Telralix.Phone.Infrastructure.Logging (debug output shown on the console)");
             var console = new TextWriterTraceListener(Console.Out);
             Trace.Listeners.Add(console);
             ILoggerFactory factory = new DefaultLoggerFactory();
@@ -218,7 +218,7 @@ namespace Example
 
         private static void Twitpic()
         {
-            Console.WriteLine("== 007 Telralix.Phone.Sharing");
+            Console.WriteLine("== Telralix.Phone.Sharing");
             var uploaded = new TwitpicResponse(1234, "a1b2c3", "http://twitpic.com/a1b2c3");
             Console.WriteLine("TwitpicResponse success: {0}, user {1}, media {2}, mini {3}, thumb {4}",
                               uploaded.IsSuccess, uploaded.UserId, uploaded.MediaUrl, uploaded.MiniImage, uploaded.ThumbImage);
@@ -233,7 +233,7 @@ namespace Example
 
         private static void TelralixNet()
         {
-            Console.WriteLine("== 008 Telralix.Net");
+            Console.WriteLine("== Telralix.Net");
             Console.WriteLine("XhtmlUtility.Decode: " + XhtmlUtility.Decode("&Omega; &euro; &eacute; &lt;b&gt;") + " | with special characters: " + XhtmlUtility.Decode("&Omega; &euro; &eacute; &lt;b&gt;", true));
 
             IValueConverter converter = new BooleanToOpacityConverter();
