@@ -24,6 +24,16 @@ namespace Tests
             Assert.Same(location, map.Center);
             Assert.Equal(15, map.ZoomLevel);
             Assert.Equal("bing-key", map.CredentialsProvider.ApplicationId);
+
+            var moved = new GeoCoordinate(41.1579, -8.6291);
+            pinnedMap.LocationToPin = moved;
+            pinnedMap.PinLabel = "Branch";
+            pinnedMap.Zoom = 10;
+            pushpin = (Pushpin)Assert.Single(map.Children);
+            Assert.Same(moved, pushpin.Location);
+            Assert.Equal("Branch", pushpin.Content);
+            Assert.Same(moved, map.Center);
+            Assert.Equal(10, map.ZoomLevel);
         }
 
         [Fact]

@@ -13,10 +13,10 @@ namespace Telralix.Phone.Controls.Maps
     [TemplatePart(Name = "Map", Type = typeof(Microsoft.Phone.Controls.Maps.Map))]
     public class PinnedMap : ContentControl
     {
-        public static DependencyProperty ZoomProperty = DependencyProperty.Register("Zoom", typeof(double), typeof(PinnedMap), new PropertyMetadata(12.0));
-        public static DependencyProperty LocationToPinProperty = DependencyProperty.Register("LocationToPin", typeof(GeoCoordinate), typeof(PinnedMap), null);
+        public static DependencyProperty ZoomProperty = DependencyProperty.Register("Zoom", typeof(double), typeof(PinnedMap), new PropertyMetadata(12.0, OnMapViewChanged));
+        public static DependencyProperty LocationToPinProperty = DependencyProperty.Register("LocationToPin", typeof(GeoCoordinate), typeof(PinnedMap), new PropertyMetadata(null, OnMapViewChanged));
         public static DependencyProperty ApplicationIdProperty = DependencyProperty.Register("ApplicationId", typeof(string), typeof(PinnedMap), null);
-        public static DependencyProperty PinLabelProperty = DependencyProperty.Register("PinLabel", typeof(string), typeof(PinnedMap), null);
+        public static DependencyProperty PinLabelProperty = DependencyProperty.Register("PinLabel", typeof(string), typeof(PinnedMap), new PropertyMetadata(null, OnMapViewChanged));
 
         public PinnedMap()
         {
@@ -69,6 +69,12 @@ namespace Telralix.Phone.Controls.Maps
                 map.CredentialsProvider = new ApplicationIdCredentialsProvider(ApplicationId);
             }
             SetMapView(map);
+        }
+
+        private static void OnMapViewChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            var pinnedMap = (PinnedMap)d;
+            pinnedMap.SetMapView(pinnedMap.GetTemplateChild("Map") as MapBase);
         }
 
         private void SetMapView(MapBase map)

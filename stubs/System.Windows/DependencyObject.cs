@@ -1,5 +1,5 @@
 // Stand-in for Silverlight's dependency properties (the phone platform): an object's values kept in a
-// dictionary, a property's default from its metadata.
+// dictionary, a property's default and its changed callback from its metadata.
 using System.Collections.Generic;
 
 namespace System.Windows
@@ -16,22 +16,27 @@ namespace System.Windows
 
         public void SetValue(DependencyProperty dp, object value)
         {
+            var oldValue = GetValue(dp);
             _values[dp] = value;
+            if (dp.ChangedCallback != null && !Equals(oldValue, value)) dp.ChangedCallback(this, new DependencyPropertyChangedEventArgs());
         }
     }
 
     public sealed class DependencyProperty
     {
-        private DependencyProperty(object defaultValue)
+        private DependencyProperty(PropertyMetadata metadata)
         {
-            DefaultValue = defaultValue;
+            DefaultValue = metadata == null ? null : metadata.DefaultValue;
+            ChangedCallback = metadata == null ? null : metadata.ChangedCallback;
         }
 
         internal object DefaultValue { get; private set; }
 
+        internal PropertyChangedCallback ChangedCallback { get; private set; }
+
         public static DependencyProperty Register(string name, Type propertyType, Type ownerType, PropertyMetadata typeMetadata)
         {
-            return new DependencyProperty(typeMetadata == null ? null : typeMetadata.DefaultValue);
+            return new DependencyProperty(typeMetadata);
         }
     }
 
@@ -42,6 +47,20 @@ namespace System.Windows
             DefaultValue = defaultValue;
         }
 
+        public PropertyMetadata(object defaultValue, PropertyChangedCallback propertyChangedCallback)
+            : this(defaultValue)
+        {
+            ChangedCallback = propertyChangedCallback;
+        }
+
         public object DefaultValue { get; private set; }
+
+        internal PropertyChangedCallback ChangedCallback { get; private set; }
+    }
+
+    public delegate void PropertyChangedCallback(DependencyObject d, DependencyPropertyChangedEventArgs e);
+
+    public struct DependencyPropertyChangedEventArgs
+    {
     }
 }
