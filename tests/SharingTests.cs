@@ -26,6 +26,7 @@ namespace Tests
             Assert.Equal(TwitpicResponseErrorType.ImageNotFound, new TwitpicResponse(1002, "m").ErrorCode);
             Assert.Equal(TwitpicResponseErrorType.InvalidImageType, new TwitpicResponse(1003, "m").ErrorCode);
             Assert.Equal(TwitpicResponseErrorType.ImageTooLarge, new TwitpicResponse(1004, "m").ErrorCode);
+            Assert.Equal(TwitpicResponseErrorType.Unexpected, new TwitpicResponse(1005, "m").ErrorCode);
 
             var error = new TwitpicResponse(1002, "not found");
             Assert.False(error.IsSuccess);

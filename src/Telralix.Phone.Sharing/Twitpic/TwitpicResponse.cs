@@ -61,6 +61,7 @@ namespace Telralix.Phone.Sharing.Twitpic
                 case 1002: ErrorCode = TwitpicResponseErrorType.ImageNotFound; break;
                 case 1003: ErrorCode = TwitpicResponseErrorType.InvalidImageType; break;
                 case 1004: ErrorCode = TwitpicResponseErrorType.ImageTooLarge; break;
+                default: ErrorCode = TwitpicResponseErrorType.Unexpected; break;
             }
 
             ErrorMessage = message;
