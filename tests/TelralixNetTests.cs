@@ -34,6 +34,8 @@ namespace Tests
             Assert.Equal(0, converter.Convert(false, typeof(double), null, CultureInfo.InvariantCulture));
             Assert.Equal(true, converter.ConvertBack(1, typeof(bool), null, CultureInfo.InvariantCulture));
             Assert.Equal(false, converter.ConvertBack(0, typeof(bool), null, CultureInfo.InvariantCulture));
+            Assert.Equal(true, converter.ConvertBack(1.0, typeof(bool), null, CultureInfo.InvariantCulture));
+            Assert.Equal(false, converter.ConvertBack(0.0, typeof(bool), null, CultureInfo.InvariantCulture));
         }
 
         [Fact]
@@ -116,6 +118,12 @@ namespace Tests
             Assert.True(calledBack.Wait(5000));
             Assert.Same(asyncResult, calledBackWith);
             Assert.Equal("state", asyncResult.AsyncState);
+
+            var callbackThrew = new ManualResetEventSlim();
+            var withThrowingCallback = operation.Begin(21, r => { callbackThrew.Set(); throw new InvalidOperationException("callback failed"); }, null);
+            Assert.True(callbackThrew.Wait(5000));
+            Thread.Sleep(100);
+            Assert.True(operation.End(withThrowingCallback));
 
             var failing = new AsyncOperation<int, bool>(x => { throw new InvalidOperationException("failed"); });
             var exception = Assert.Throws<InvalidOperationException>(() => failing.End(failing.Begin(0, null, null)));

@@ -17,7 +17,7 @@ namespace System.Windows.Data
 
         protected override bool IsDirectValue(object value)
         {
-            return (int)value == 1;
+            return System.Convert.ToDouble(value) == 1;
         }
     }
 }

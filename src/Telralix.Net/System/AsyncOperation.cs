@@ -35,7 +35,7 @@ namespace System
                                                  }
                                                  catch (Exception ex)
                                                  {
-                                                     if (ar != null)
+                                                     if (ar != null && !ar.IsCompleted)
                                                      {
                                                          ar.SetAsCompleted(ex, false);
                                                      }
