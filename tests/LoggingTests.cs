@@ -15,6 +15,7 @@ namespace Tests
         public void LoggersWriteFormattedLinesToTheDebugOutput()
         {
             ILoggerFactory factory = new DefaultLoggerFactory();
+            var hourBefore = DateTime.Now.ToString("HH");
 
             var lines = Capture(() =>
             {
@@ -27,6 +28,7 @@ namespace Tests
             Assert.Matches(Time + @"\[INFO\] \[Orders\] - Saved 3 of 4$", lines[0]);
             Assert.Matches(Time + @"\[WARN\] \[LoggingTests\] - plain$", lines[1]);
             Assert.Matches(Time + @"\[DEBUG\]\[EMPTY\] - nameless$", lines[2]);
+            Assert.Contains(lines[0].Substring(12, 2), new[] { hourBefore, DateTime.Now.ToString("HH") });
         }
 
         [Fact]

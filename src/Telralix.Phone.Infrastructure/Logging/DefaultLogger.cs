@@ -6,7 +6,7 @@ namespace Telralix.Phone.Infrastructure.Logging
 
     internal sealed class DefaultLogger : ILogger
     {
-        private const string Template = "[{0:yyyy-MM-dd hh-mm-ss.ffff}]{1,-7}[{2}] - {3}";
+        private const string Template = "[{0:yyyy-MM-dd HH-mm-ss.ffff}]{1,-7}[{2}] - {3}";
 
         private readonly string _type = "EMPTY";
 
