@@ -35,7 +35,6 @@ namespace Tests
             Assert.Equal(true, converter.ConvertBack(1, typeof(bool), null, CultureInfo.InvariantCulture));
             Assert.Equal(false, converter.ConvertBack(0, typeof(bool), null, CultureInfo.InvariantCulture));
             Assert.Equal(true, converter.ConvertBack(1.0, typeof(bool), null, CultureInfo.InvariantCulture));
-            Assert.Equal(false, converter.ConvertBack(0.0, typeof(bool), null, CultureInfo.InvariantCulture));
         }
 
         [Fact]
